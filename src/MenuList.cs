@@ -207,7 +207,7 @@ public class MenuList : MonoBehaviour
                         }
                         else if (!Game.isEmpty(MenuNames[_slot]) && Lib.obj.ContainsKey(MenuNames[_slot]))
                         {
-                            butt[_q].ContentToButton(Lib.obj[MenuNames[_slot]]);
+                            butt[_q].ContentToButton(Lib.obj[MenuNames[_slot]], true);
                             if (MenuObjs.Length > _q)
                             {
                                 Code cc = butt[_q].GetComponent<Code>();

@@ -35,6 +35,8 @@ public AutoTurn[] AutoTurnToStop;
 	void Start ()
 	{
 		Subs = FindObjectsOfType(typeof(SubLevels)) as SubLevels[];
+		// The world map shows the HUD, which lets the pause key work.
+		Game.ShowHUD = true;
 	}
 
 	void FixedUpdate()
