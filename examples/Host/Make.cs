@@ -81,9 +81,11 @@ public static class Make
         return go;
     }
 
-    public static MenuList List(GameObject parent, string name, string mode, string target, int w, int h, float x, float y, params GameObject[] blank)
+    // A menu list; its cells are a unit apart in its own space, which scale spreads.
+    public static MenuList List(GameObject parent, string name, string mode, string target, int w, int h, float x, float y, float scale, params GameObject[] blank)
     {
         MenuList ml = Go(name, parent, x, y, -0.5f).AddComponent<MenuList>();
+        ml.transform.localScale = new Vector3(scale, scale, 1);
         ml.Mode = mode;
         ml.target = target;
         ml.Size = new Vector2Int(w, h);

@@ -216,8 +216,10 @@ public static class Prefabs
         Block troll = Block("Troll", "foe", 2, "hurt");
         troll.AI = "hurt";
         troll.Attack = 1;
+        troll.Chance = 30;
         Block stone = Block("Stone", "object", 2);
         stone.NeedTool = "Pickaxe";
+        stone.Chance = 30;
         Block arrow = Block("Arrow", "object", 1, "toEvent");
         arrow.Attack = 1;
         GameObject exit = Asset(null, () =>
@@ -282,7 +284,7 @@ public static class Prefabs
             GameObject go = Make.Menu("LevelsMenu");
             GameObject level = Asset(null, () =>
             {
-                Button b = Make.Button("(Level)", null, 0, 0, "", 1.5f, 1.5f);
+                Button b = Make.Button("(Level)");
                 b.DontUseContent = true;
                 b.gameObject.AddComponent<Code>();
                 SubStars s = b.gameObject.AddComponent<SubStars>();
@@ -291,9 +293,8 @@ public static class Prefabs
                 s.Star3 = Make.Sprite(Make.Go("Star3", b.gameObject, 0.4f, -0.6f, -0.2f), "levelstar", 0.3f);
                 return b.gameObject;
             });
-            MenuList list = Make.List(go, "List", "levels", "button", 3, 1, 0, 1, level);
+            MenuList list = Make.List(go, "List", "levels", "button", 3, 1, 0, 1, 2, level);
             list.ForceResizeArray = true;
-            list.SCALE = 2;
             list.gameObject.AddComponent<LastSubLevelOptions>();
             Make.Pic("Direction", Make.Pic("Play", go, 0, -2, -0.5f));
             Make.Close(go, "Close", 6, -3.5f, "escape");
@@ -317,7 +318,7 @@ public static class Prefabs
             r.Star2 = Make.Sprite(Make.Go("Star2", go, 3, 1, -0.5f), "resultstar", 0.3f);
             r.Star3 = Make.Sprite(Make.Go("Star3", go, 4, 1, -0.5f), "resultstar", 0.3f);
             r.BackForColoring = Make.Sprite(Make.Go("Back", go, 0, 0, 0.2f), "resultback");
-            Make.List(go, "Items", "GetItems", "", 4, 1, 0, -1, slot).ForceResizeArray = true;
+            Make.List(go, "Items", "GetItems", "", 4, 1, 0, -1, 1.5f, slot).ForceResizeArray = true;
             Make.Close(go, "OK", 0, -3.5f, "return");
             return go;
         });
@@ -327,9 +328,8 @@ public static class Prefabs
             GameObject go = Make.Menu("TalkMenu");
             go.AddComponent<Talk>();
             Make.Text(go, "", "Text", 0, 1);
-            MenuList choices = Make.List(go, "Choices", "talk", "it", 2, 1, 0, -1, Slot("(Choice)"));
+            MenuList choices = Make.List(go, "Choices", "talk", "it", 2, 1, 0, -1, 2, Slot("(Choice)"));
             choices.ForceResizeArray = true;
-            choices.SCALE = 1.5f;
             Make.Close(go, "OK", 0, -3.5f, "return");
             return go;
         });
@@ -363,14 +363,12 @@ public static class Prefabs
         Asset("ShopMenu", () =>
         {
             GameObject go = Make.Menu("ShopMenu");
-            MenuList buy = Make.List(go, "Buy", "vars", "it", 7, 1, 0, 1.5f, Slot("(BuySlot)", "BuyIt", true));
+            MenuList buy = Make.List(go, "Buy", "vars", "it", 7, 1, 0, 1.5f, 1.5f, Slot("(BuySlot)", "BuyIt", true));
             buy.MenuNames = Consumables;
             buy.ForceResizeArray = true;
-            buy.SCALE = 1.5f;
-            MenuList sell = Make.List(go, "Sell", "vars", "it", 7, 1, 0, -1.5f, Slot("(SellSlot)", "SellIt", true));
+            MenuList sell = Make.List(go, "Sell", "vars", "it", 7, 1, 0, -1.5f, 1.5f, Slot("(SellSlot)", "SellIt", true));
             sell.MenuNames = Resources;
             sell.ForceResizeArray = true;
-            sell.SCALE = 1.5f;
             Make.Close(go, "Close", 6, -3.5f, "escape");
             return go;
         });
@@ -394,8 +392,8 @@ public static class Prefabs
         Asset("BagMenu", () =>
         {
             GameObject go = Make.Menu("BagMenu");
-            Make.List(go, "Items", "items", "", 4, 2, -3, 0.5f, Slot("(BagSlot)")).isDragable = true;
-            Make.List(go, "Outfit", "custom", "", 4, 1, 4, 0.5f, new[] { "(Head)", "(Body)", "(Legs)", "(Foots)" }.Select(n => Slot(n)).ToArray()).isDragable = true;
+            Make.List(go, "Items", "items", "", 4, 2, -4, 0.5f, 1.5f, Slot("(BagSlot)")).isDragable = true;
+            Make.List(go, "Outfit", "custom", "", 2, 2, 4, 0.5f, 1.5f, new[] { "(Head)", "(Body)", "(Legs)", "(Foots)" }.Select(n => Slot(n)).ToArray()).isDragable = true;
             Make.Button("Trash", go, 0, -3, "Trash", 1, 1, -0.5f).forDiscard = true;
             Make.Close(go, "Close", 6, -3.5f, "escape");
             return go;

@@ -230,16 +230,16 @@ namespace UnityEngine
             }
         }
 
+        // Every OnDestroy runs while the whole tree is still alive.
         static void KillTree(GameObject go, bool tell = true)
         {
-            foreach (GameObject o in Tree(go).ToArray())
+            GameObject[] tree = Tree(go).Where(o => !o.destroyed).ToArray();
+            if (tell)
+                foreach (MonoBehaviour b in tree.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray())
+                    if (b.awoken && !b.destroyed) Call(b, "OnDestroy");
+            foreach (GameObject o in tree)
             {
-                if (o.destroyed) continue;
-                foreach (Component c in o.components.ToArray())
-                {
-                    if (tell && c is MonoBehaviour b && b.awoken && !b.destroyed) Call(b, "OnDestroy");
-                    c.destroyed = true;
-                }
+                foreach (Component c in o.components) c.destroyed = true;
                 o.destroyed = true;
             }
         }

@@ -20,3 +20,39 @@ static class Play
     public static GameObject Find(string path) { return Host.Find(path); }
     public static T Get<T>(string path) { return Host.Find(path).GetComponent<T>(); }
 }
+
+static class Board
+{
+    // From the profiles to the world map with a new game in slot 1, its cutscenes closed.
+    public static void ToMap()
+    {
+        Play.Start();
+        Play.Run("frames 150", "click Play", "frames 30", "click Slot1", "frames 30", "click OK", "frames 30",
+            "click HUDCamera/Cut1/OK", "click HUDCamera/Cut2/OK", "click HUDCamera/Cut3/OK", "frames 50");
+    }
+
+    public static void Open(int slot = 1)
+    {
+        Play.Run("click Icon1", "click HUDCamera/LevelsMenu/List/(Level)" + (slot > 1 ? "#" + slot : ""), "frames 20");
+    }
+
+    public static void Click(Block b)
+    {
+        Vector3 p = b.transform.position;
+        Play.Run("click " + p.x + "," + p.y);
+    }
+
+    public static void Tap(Block b)
+    {
+        Click(b);
+        Click(b);
+        Play.Run("frames 10");
+    }
+
+    public static Block First(string name)
+    {
+        foreach (Block b in Match3.Map)
+            if (b && b.name == name && Match3.LockMap[b.Place.x, b.Place.y] == null) return b;
+        return null;
+    }
+}
