@@ -585,7 +585,7 @@ public class Block : MonoBehaviour
 		float mlt = 1;
 		if (_btn) {
 			if (_btn.PressMyContentMode == "SellIt") {
-				mlt = 1;
+				mlt = 0.1f;
 			}
 		}
 		HeroFX.Gold += Mathf.CeilToInt (Price * mlt);

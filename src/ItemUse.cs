@@ -132,7 +132,7 @@ public class ItemUse : MonoBehaviour
 					block.Faller();
 					Match3.it.CreateTile(block.Place.x, block.Place.y);
 					Game.PlaySFX(Lib.SFX("Bomb8"), 1, 1, false);
-					Game.it.CreateText(Lang.T("UseStop") + "!", Match3.it.transform.position + new Vector3(0, 1, 0), new Color(1f, 0.25f, 0.1f, 1), UnityEngine.Random.Range(-10, 10), 1f);
+					Game.it.CreateText(Lang.T("UseArrow") + "!", Match3.it.transform.position + new Vector3(0, 1, 0), new Color(1f, 0.25f, 0.1f, 1), UnityEngine.Random.Range(-10, 10), 1f);
 					Game.QuakeStart(70, 50);
 				}
 				else

@@ -74,13 +74,14 @@ public static class Prefabs
         });
     }
 
-    static GameObject Talk(string name, string line)
+    // A talk menu with a line of its own: a key of the translation table where one is given.
+    static GameObject Talk(string name, string line, string key = "")
     {
         return Asset(name, () =>
         {
             GameObject go = Make.Menu(name);
             go.AddComponent<Talk>();
-            Make.Text(go, line, "Text", 0, 1);
+            Make.Text(go, line, "Text", 0, 1).gameObject.AddComponent<EasyLang>().MyText = key;
             Make.Close(go, "OK", 0, -3, "return");
             return go;
         });
@@ -220,6 +221,9 @@ public static class Prefabs
         Block stone = Block("Stone", "object", 2);
         stone.NeedTool = "Pickaxe";
         stone.Chance = 30;
+        Block trap = Block("Trap", "object", 1, "get", "trap");
+        Block clock = Block("Clock", "object", 1, "get", "stop", 3);
+        trap.Chance = clock.Chance = 20;
         Block arrow = Block("Arrow", "object", 1, "toEvent");
         arrow.Attack = 1;
         GameObject exit = Asset(null, () =>
@@ -260,7 +264,7 @@ public static class Prefabs
             }),
             board("Board2", 1, m =>
             {
-                m.Blocks = new[] { red, green, yellow, troll, stone };
+                m.Blocks = new[] { red, green, yellow, troll, stone, trap, clock };
                 m.Tasks = new[] { new TaskClass { obj = step, num = 10 } };
                 Make.Code(m, message: "HelpInit", text: "(Help1)").Step = 1;
             }),
@@ -335,10 +339,7 @@ public static class Prefabs
         });
         Talk("WinTalkMenu", "");
         Talk("AwardMessage", "New award!");
-        Talk("Cut1", "Long ago the valley was green.");
-        Talk("Cut2", "Then the dragon came.");
-        Talk("Cut3", "Now a hero sets out.");
-        Talk("CutEnd", "The valley is free again.");
+        foreach (string cut in new[] { "Cut1", "Cut2", "Cut3", "CutEnd" }) Talk(cut, "", cut);
 
         Asset("PauseMenu", () =>
         {
