@@ -23,11 +23,11 @@ static class Play
 
 static class Board
 {
-    // From the profiles to the world map with a new game in slot 1, its cutscenes closed.
-    public static void ToMap()
+    // From the logo to the world map with a new game in a slot, its cutscenes closed.
+    public static void ToMap(int slot = 1)
     {
         Play.Start();
-        Play.Run("frames 150", "click Play", "frames 30", "click Slot1", "frames 30", "click OK", "frames 30",
+        Play.Run("frames 150", "click Play", "frames 30", "click Slot" + slot, "frames 30", "click OK", "frames 30",
             "click HUDCamera/Cut1/OK", "click HUDCamera/Cut2/OK", "click HUDCamera/Cut3/OK", "frames 50");
     }
 
