@@ -49,6 +49,25 @@ static class Board
         Play.Run("frames 10");
     }
 
+    // The first click previews a group; its size.
+    public static int Preview(Block b)
+    {
+        Click(b);
+        int n = 0;
+        foreach (bool on in Match3.MapSelect) if (on) n++;
+        return n;
+    }
+
+    // Puts a block made from a prefab of the board or the library into a cell, and lets it settle.
+    public static Block Spawn(string name, int x, int y)
+    {
+        Block prefab = System.Array.Find(Match3.it.Blocks, b => b.name == name);
+        GameObject go = Lib.OTHER(name) ?? Lib.OBJ(name);
+        Match3.it.NewSpawn(prefab ?? go.GetComponent<Block>(), x, y);
+        Play.Run("frames 30");
+        return Match3.Map[x, y];
+    }
+
     public static Block First(string name)
     {
         foreach (Block b in Match3.Map)
