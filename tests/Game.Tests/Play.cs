@@ -46,7 +46,7 @@ static class Board
     {
         Click(b);
         Click(b);
-        Play.Run("frames 10");
+        Play.Run("frames 40");
     }
 
     // The first click previews a group; its size.
