@@ -98,10 +98,9 @@ namespace UnityEngine
         public float pitch = 1f;
         public float spatialBlend;
         public bool mute, loop, ignoreListenerVolume, playOnAwake = true;
-        public AudioClip lastPlayed;
 
-        public void Play() { lastPlayed = clip; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { lastPlayed = oneShot; }
+        public void Play() { }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
     }
 
     public class AudioLowPassFilter : Behaviour { }
