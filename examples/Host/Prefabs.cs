@@ -184,13 +184,16 @@ public static class Prefabs
             b.Price = 10;
             return b;
         }).ToArray();
+        // The tool that Board2's stone needs, found on Board2.
+        Block pickaxe = Block("Pickaxe", "item", 1, "get", "item");
+        pickaxe.Chance = 20;
         GameObject[] clothes = new[] { "Hat:Head", "Boots:Foots" }.Select(c => Asset(null, () =>
         {
             ClothControl cc = Make.Pic(c.Split(':')[0]).AddComponent<ClothControl>();
             cc.Group = c.Split(':')[1];
             return cc.gameObject;
         })).ToArray();
-        Objects = items.Concat(resources.Select(b => b.gameObject)).Concat(clothes)
+        Objects = items.Concat(resources.Select(b => b.gameObject)).Concat(clothes).Concat(new[] { pickaxe.gameObject })
             .Concat(new[] { "hudOkay", "hudNo", "hudOkayBoss", "hudNoBoss" }.Select(n => Pic(n, false))).ToArray();
         Sprites = new[] { "Select", "Cancel", "Shovel", "Axe", "Pickaxe" }.Select(n => new Sprite(n)).ToArray();
         AwardObjects = Awards.Select(n => Asset(null, () => Make.Go(n))).ToArray();
@@ -225,7 +228,6 @@ public static class Prefabs
         Block clock = Block("Clock", "object", 1, "get", "stop", 3);
         trap.Chance = clock.Chance = 20;
         Block arrow = Block("Arrow", "object", 1, "toEvent");
-        arrow.Attack = 1;
         GameObject exit = Asset(null, () =>
         {
             GameObject go = Make.Go("ExitButton");
@@ -246,7 +248,8 @@ public static class Prefabs
             m.Size = new Vector2Int(6, 4);
             m.MoveMod = moveMod;
             m.ExitButton = exit;
-            m.BackTrans = Make.Pic("back", go, 0, 0, 3).transform;
+            // Over the whole view, behind the cells, so that the map under the board takes no clicks.
+            m.BackTrans = Make.Collider(Make.Pic("back", go, 0, 0, 3), 18, 10).transform;
             Match3HUDStars hs = Make.Go("Stars", go, -5, 2.5f, -2).AddComponent<Match3HUDStars>();
             hs.Star1 = Make.Sprite(Make.Go("Star1", hs.gameObject, -0.5f), "hudstar", 0.3f);
             hs.Star2 = Make.Sprite(Make.Go("Star2", hs.gameObject), "hudstar", 0.3f);
@@ -264,8 +267,9 @@ public static class Prefabs
             }),
             board("Board2", 1, m =>
             {
-                m.Blocks = new[] { red, green, yellow, troll, stone, trap, clock };
+                m.Blocks = new[] { red, green, yellow, troll, stone, trap, clock, pickaxe };
                 m.Tasks = new[] { new TaskClass { obj = step, num = 10 } };
+                m.lockMap = new[] { "r" };
                 Make.Code(m, message: "HelpInit", text: "(Help1)").Step = 1;
             }),
             board("Board3", 0, m =>

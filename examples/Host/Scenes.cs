@@ -106,7 +106,7 @@ public static class Scenes
         GameObject heroGo = Make.Go("Hero", cam, -6.5f, -1, 9);
         heroGo.AddComponent<Animator>();
         HeroFX hero = heroGo.AddComponent<HeroFX>();
-        heroGo.AddComponent<HUDFX>();
+        heroGo.AddComponent<HUDFX>().QuakeOn = true;
         Customizer look = heroGo.AddComponent<Customizer>();
         hero.GlobalData = "hero";
         Make.Pic("Body", heroGo);

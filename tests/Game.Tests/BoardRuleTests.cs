@@ -73,6 +73,11 @@ public class BoardRuleTests
             Assert.All(area, x => Assert.DoesNotContain(x, Match3.Map.Cast<Block>()));
             Assert.All(rest, x => Assert.Contains(x, Match3.Map.Cast<Block>()));
         }
+
+        Open(2);
+        Assert.Equal("bomb", Match3.LockMap[0, 0].Mode);
+        Board.Tap(Board.Spawn("BombH", 3, 0));
+        Assert.Null(Match3.LockMap[0, 0]);
     }
 
     [Fact]
@@ -100,9 +105,17 @@ public class BoardRuleTests
         Assert.Equal(1, stone.HP);
         Assert.Contains(stone, Match3.Map.Cast<Block>());
 
-        Game.I["Pickaxe"] = 1;
-        Board.Tap(stone);
+        // The board's own Pickaxe is the hero's after a win, and breaks a new stone at one tap.
+        Board.Tap(Board.Spawn("Pickaxe", 4, 3));
         Assert.Equal(0, Game.I["Pickaxe"]);
+        Match3.it.Tasks[0].num = 0;
+        Play.Run("frames 110");
+        int tools = Game.I["Pickaxe"];
+        Assert.True(tools > 0);
+        Play.Run("click HUDCamera/ResultMenu/OK", "frames 5", "click HUDCamera/LevelsMenu/List/(Level)#2", "frames 60");
+        stone = Board.Spawn("Stone", 2, 2);
+        Board.Tap(stone);
+        Assert.Equal(tools - 1, Game.I["Pickaxe"]);
         Assert.DoesNotContain(stone, Match3.Map.Cast<Block>());
     }
 
@@ -126,7 +139,7 @@ public class BoardRuleTests
         Assert.DoesNotContain(troll, Match3.Map.Cast<Block>());
 
         HeroFX.Energy = 1;
-        Board.Tap(Board.Spawn("Clock", 1, 1));
+        Board.Tap(Board.Spawn("Clock", 0, 3));
         Assert.Equal(2, Match3.it.timeStop);
         Assert.Equal(-1, Match3.it.MoveMod);
         Assert.Equal(3, HeroFX.Energy);
@@ -184,7 +197,16 @@ public class BoardRuleTests
         Match3.it.JustNext();
         Match3.it.JustNext();
         Assert.Equal("hurt", hurt.fallMode);
-        Play.Run("frames 60");
+        // The blow shakes the hero's panel.
+        Transform panel = Play.Find("Main Camera/Hero").transform;
+        float low = panel.position.y, high = low;
+        for (int i = 0; i < 60; i++)
+        {
+            Play.Run("frames 1");
+            low = System.Math.Min(low, panel.position.y);
+            high = System.Math.Max(high, panel.position.y);
+        }
+        Assert.True(high - low > 0.01f);
         Assert.Equal(hp - 2, HeroFX.HP);
         Assert.Equal(-2, Match3.HPPlus);
 

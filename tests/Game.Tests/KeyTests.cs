@@ -144,8 +144,8 @@ public class KeyTests
 
         EasyLang easy = go.AddComponent<TMPro.TextMeshPro>().gameObject.AddComponent<EasyLang>();
         Engine.Frame();
-        easy.RenameText("tipsUseHP");
-        Assert.Equal("Health Potion\nHeals half of your health.", easy.textObj.text);
+        easy.RenameText("Cut1");
+        Assert.Equal("Long ago the valley was green.\nIts people lived in peace.", easy.textObj.text);
     }
 
     [Fact]

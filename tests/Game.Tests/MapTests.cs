@@ -93,6 +93,15 @@ public class MapTests
         Assert.Equal(3, Match3.QUESTNUM);
         Assert.Equal(1, HeroFX.LastSubLevelTest);
         Assert.Empty(Game.Menus);
+        // The map under an open board takes no clicks.
+        Play.Run("click -3,0", "frames 2");
+        Assert.Empty(Game.Menus);
+        // An arrow flies to the boss and hits it, not the hero.
+        int hp = HeroFX.HP;
+        Play.Run("frames 40");
+        Board.Tap(Board.Spawn("Arrow", 0, 0));
+        Assert.True(Match3.it.Tasks[0].num < 2);
+        Assert.Equal(hp, HeroFX.HP);
 
         Game.I["Quest"] = 5;
         Match3.it.DeleteIt();

@@ -107,7 +107,7 @@ public class ShopTests
         Play.Run("click HUDCamera/ShopMenu/Sell/(SellSlot)#2");
         Assert.Equal("You have sold that resource!", Message());
         Play.Run("hover HUDCamera/ShopMenu/Buy/(BuySlot)#3", "frames 6");
-        Assert.Equal("Energy Potion/Restores half of your energy.", Tip());
+        Assert.Equal("Energy Potion: restores half of your energy.", Tip());
         Play.Run("key escape", "frames 2");
 
         // The witch's first button crafts UseHP from two IronOre and a Lotos for 20 gold.
