@@ -13,10 +13,11 @@ public class Customizer : MonoBehaviour
 
 	public void ReInit()
 	{
-		foreach(string _part in dataNPC.custom)
+		// A part shows while custom names it, so a piece taken off hides again.
+		for(int i=0; i<Core.transform.childCount; i++)
 		{
-			Transform _t = Core.transform.Find(_part);
-			if(_t) _t.gameObject.SetActive(true);
+			GameObject _part = Core.transform.GetChild(i).gameObject;
+			_part.SetActive(System.Array.IndexOf(dataNPC.custom, _part.name) >= 0);
 		}
 		
 		foreach(IdColor _c in dataNPC.color)
@@ -24,5 +25,22 @@ public class Customizer : MonoBehaviour
 			Transform _t = Core.transform.Find(_c.id);
 			if(_t && _t.GetComponent<SpriteRenderer>()) _t.GetComponent<SpriteRenderer>().color = _c.color;
 		}
+	}
+
+	// The outfit list (mode "custom") shows the first entries of custom, one a slot; those
+	// beyond its slots stay as they are.
+	public void GetArray(MenuList ML)
+	{
+		if(ML.Mode == "custom") MenuList.LastArray = (string[])dataNPC.custom.Clone();
+	}
+
+	public void SetArray(Button btn)
+	{
+		if(btn.MASTER.Mode != "custom") return;
+		for(int i=0; i<btn.MASTER.MenuNames.Length && i<dataNPC.custom.Length; i++)
+		{
+			dataNPC.custom[i] = btn.MASTER.MenuNames[i];
+		}
+		ReInit();
 	}
 }

@@ -204,7 +204,8 @@ public static class Prefabs
             NPC hero = Make.Go("Hero", d.gameObject).AddComponent<NPC>();
             hero.Name = "Hero";
             hero.items = new[] { "Hat", "Boots", "Wood" };
-            hero.custom = new[] { "Hair", "Cape" };
+            // The outfit list's four slots first, in its order; then what is worn beyond them.
+            hero.custom = new[] { "", "", "", "", "Hair", "Cape" };
             hero.color = new[] { new IdColor { id = "Hair", color = new Color(1, 0.5f, 0) }, new IdColor { id = "Cape", color = new Color(0.2f, 0.4f, 1) } };
             d.hero = hero;
             d.container = new[] { "Head", "Body", "Legs", "Foots" }.Select(n => Make.Go(n, d.gameObject).AddComponent<Container>()).ToArray();

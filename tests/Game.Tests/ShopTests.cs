@@ -144,6 +144,8 @@ public class ShopTests
         Play.Run("drag HUDCamera/BagMenu/Items/(BagSlot) HUDCamera/BagMenu/Outfit/(Foots)");
         Assert.Equal("Hat", Play.Get<Button>("HUDCamera/BagMenu/Outfit/(Head)").MyContent.name);
         Assert.Equal("", Items()[0]);
+        Assert.True(Play.Find("Main Camera/Hero/Figure/Hat").activeSelf);
+        Assert.True(Play.Find("Main Camera/Hero/Figure/Hair").activeSelf);
 
         Play.Run("drag HUDCamera/BagMenu/Items/(BagSlot)#2 HUDCamera/BagMenu/Trash");
         Assert.Equal("TalkMenu", Game.MENU.name);
@@ -156,6 +158,17 @@ public class ShopTests
         Assert.Equal("Boots", Items()[1]);
         Play.Run("click HUDCamera/BagMenu/Close", "frames 2");
         Assert.Equal("", Items()[1]);
+
+        // What is worn outlives the bag, a save and a load, and comes off in the items list.
+        Game.it.SAVE();
+        Game.it.LOAD();
+        Game.it.LoadLEVEL("Worldmap");
+        Play.Run("frames 30", "click Main Camera/Bag", "frames 2");
+        Assert.Equal("Hat", Play.Get<Button>("HUDCamera/BagMenu/Outfit/(Head)").MyContent.name);
+        Assert.True(Play.Find("Main Camera/Hero/Figure/Hat").activeSelf);
+        Play.Run("drag HUDCamera/BagMenu/Outfit/(Head) HUDCamera/BagMenu/Items/(BagSlot)#4");
+        Assert.Equal("Hat", Items()[3]);
+        Assert.False(Play.Find("Main Camera/Hero/Figure/Hat").activeSelf);
         Assert.Empty(Engine.Errors);
     }
 }
