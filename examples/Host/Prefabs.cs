@@ -184,7 +184,7 @@ public static class Prefabs
             b.Price = 10;
             return b;
         }).ToArray();
-        // The tool that Board2's stone needs, found on Board2.
+        // The tool that Board2's stone needs, among its own blocks: a win hands it over.
         Block pickaxe = Block("Pickaxe", "item", 1, "get", "item");
         pickaxe.Chance = 20;
         GameObject[] clothes = new[] { "Hat:Head", "Boots:Foots" }.Select(c => Asset(null, () =>

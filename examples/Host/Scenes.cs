@@ -111,7 +111,7 @@ public static class Scenes
         hero.GlobalData = "hero";
         Make.Pic("Body", heroGo);
         look.Core = Make.Go("Figure", heroGo, 0, 0, -0.1f);
-        foreach (string part in new[] { "Hair", "Cape", "Hat", "Boots" }) Make.Pic(part, look.Core).gameObject.SetActive(false);
+        foreach (string part in new[] { "Hair", "Cape", "Hat", "Boots" }) Make.Pic(part, look.Core);
         hero.HPAlarm = Make.Pic("HPAlarm", heroGo, -1, 2.5f);
         hero.EnAlarm = Make.Pic("EnAlarm", heroGo, 1, 2.5f);
         hero.HPPlusText = Label(heroGo, "HPPlus", -1, 3.5f);
