@@ -905,7 +905,8 @@ public class Block : MonoBehaviour
 			if (NewPos == Place)
 				return;
 			if (AI == "eat") {
-				target = trans;
+				if (Match3.Map [NewPos.x, NewPos.y])
+					Match3.Map [NewPos.x, NewPos.y].target = trans;
 				Match3.it.ChangePlaces (Place, NewPos, true);
 			} else {
 				Match3.it.ChangePlaces (Place, NewPos, false);
@@ -1096,7 +1097,7 @@ public class Block : MonoBehaviour
 		List<Block> blok = new List<Block> ();
 		for (int x = 0; x < Match3.it.Size.x; x++) {
 			for (int y = 0; y < Match3.it.Size.y; y++) {
-				if (Match3.LockMap [Place.x, Place.y] != null)
+				if (Match3.LockMap [x, y] != null)
 					continue;
 				if (Match3.Map [x, y]) {
 					if (Match3.Map [x, y].GetMode == str) {
@@ -1144,7 +1145,7 @@ public class Block : MonoBehaviour
 			Game.QuakeStart (70, 50);
 			for (int x = 0; x < Match3.it.Size.x; x++) {
 				for (int y = 0; y < Match3.it.Size.y; y++) {
-					if (Match3.LockMap [Place.x, Place.y] != null)
+					if (Match3.LockMap [x, y] != null)
 						continue;
 					if (Match3.Map [x, y]) {
 						if (Match3.Map [x, y].Type == "foe") {

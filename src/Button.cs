@@ -178,7 +178,7 @@ public class Button : MonoBehaviour {
             } else if (Key.GetKeyDown(Key.KEYJUMP) && (UseAtHotKey == "Jump")) {
                 Action();
                 return;
-            } else if (Key.GetKeyDown(Key.KEYMAP) && (UseAtHotKey == "Action")) {
+            } else if (Key.GetKeyDown(Key.KEYMAP) && (UseAtHotKey == "Map")) {
                 Action();
                 return;
             } else if (Key.GetKeyDown(Key.KEYSKILL) && (UseAtHotKey == "Skill")) {
@@ -412,7 +412,7 @@ public class Button : MonoBehaviour {
                 btn.Move2Contents(this);
                 return true;
             }
-        } else {
+        } else if (btn != this) {
 
             btn.Move2Contents(this);
             return true;

@@ -46,7 +46,8 @@ public class Container : MonoBehaviour
 		}
 		else
 		{
-			// Single-slot mode overwrites the only entry instead of appending.
+			// Single-slot mode overwrites the only entry instead of appending; an empty one gets it.
+			if(items.Length == 0) items = new string[1];
 			if(items.Length == 1)
 			{
 				items[0] = _name;
@@ -86,9 +87,8 @@ public class Container : MonoBehaviour
 	public bool LoadIt(string name)
 	{
 		string _txt = PlayerPrefs.GetString(name);
-		// A missing or empty key gives a one-element array holding an empty string, not an empty
-		// array.
-		items = _txt.Split('/');
+		// A missing or empty key gives an empty container.
+		items = _txt == string.Empty ? new string[0] : _txt.Split('/');
 		
 		// Prints the array object, not its contents.
 		print("LOAD _TXT: "+items+"<>"+name);

@@ -24,10 +24,8 @@ public class Direction : MonoBehaviour {
             targ = targetBlock;
         }
 
-        if (!targ) return;
-        Vector3 vec = targ.position;
-
         if (targ)  {
+            Vector3 vec = targ.position;
             bool canShow = true;
             // The quest pointer is hidden during a match-3 round; the block pointer is not.
             if (Match3.it && !isBlockTarget) canShow = false;
@@ -55,7 +53,7 @@ public class Direction : MonoBehaviour {
             transform.position = to;
         }
 
-        if(oldTarget!=targ){
+        if(targ && oldTarget!=targ){
             oldTarget = targ;
             Vector3 v = targ.position;
             // On a target change the camera view is sent to the new target once, not every frame.

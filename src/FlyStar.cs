@@ -172,7 +172,7 @@ public class FlyStar : MonoBehaviour
 			for (int j = 0; j < Match3.it.Size.y; j++)
 			{
 				if ((Match3.LockMap[i, j] == null)
-				 && (Place.x != i) && (Place.y != j))
+				 && ((Place.x != i) || (Place.y != j)))
 				{
 					_sectors.Add(new Vector2Int(i, j));
 				}

@@ -321,7 +321,7 @@ public class Game : MonoBehaviour
 	/// </summary>
 	void DeltaWorks()
 	{
-		delta = Time.fixedDeltaTime;
+		delta = Time.deltaTime;
 		if(delta > 0.02f) delta = 0.02f;
 		delta *= 50.0f;
 		

@@ -539,7 +539,7 @@ public class Match3 : MonoBehaviour
             {
                 if (Map[UseTile.x, UseTile.y].name == Map[x - 1, y].name)
                 {
-                    CheckMatch3(x - 1, y, _noCombo, pow);
+                    CheckMatch3(x - 1, y, _noCombo, pow, _noBlockCount);
                 }
             }
         }
@@ -549,7 +549,7 @@ public class Match3 : MonoBehaviour
             {
                 if (Map[UseTile.x, UseTile.y].name == Map[x + 1, y].name)
                 {
-                    CheckMatch3(x + 1, y, _noCombo, pow);
+                    CheckMatch3(x + 1, y, _noCombo, pow, _noBlockCount);
                 }
             }
         }
@@ -560,7 +560,7 @@ public class Match3 : MonoBehaviour
             {
                 if (Map[UseTile.x, UseTile.y].name == Map[x, y - 1].name)
                 {
-                    CheckMatch3(x, y - 1, _noCombo, pow);
+                    CheckMatch3(x, y - 1, _noCombo, pow, _noBlockCount);
                 }
             }
         }
@@ -570,7 +570,7 @@ public class Match3 : MonoBehaviour
             {
                 if (Map[UseTile.x, UseTile.y].name == Map[x, y + 1].name)
                 {
-                    CheckMatch3(x, y + 1, _noCombo, pow);
+                    CheckMatch3(x, y + 1, _noCombo, pow, _noBlockCount);
                 }
             }
         }
@@ -1155,11 +1155,12 @@ public class Match3 : MonoBehaviour
     }
 
     /// <summary>
-    /// Freezes the drain for n steps. oldMoveMod is saved only when not already frozen, so nested
-    /// calls keep the first real mode.
+    /// Freezes the drain for n steps; n of 0 or less leaves the mode as it is. oldMoveMod is saved
+    /// only when not already frozen, so nested calls keep the first real mode.
     /// </summary>
     public void StopTime(int n)
     {
+        if (n <= 0) return;
         timeStop = n;
         if (MoveMod != -1)
         {

@@ -146,13 +146,14 @@ public class MenuList : MonoBehaviour
     }
 
     /// <summary>
-    /// Lays buttons out row by row from the top row down, left to right, one per MenuNames entry.
+    /// Lays buttons out row by row from the top row down, left to right, one per MenuNames entry
+    /// from FirstSlot on.
     /// It stops once every entry has a button, even if the grid has cells left over.
     /// </summary>
     void InitMenu()
     {
         int _q = 0;
-        butt = new Button[MenuNames.Length];
+        butt = new Button[MenuNames.Length - FirstSlot];
         for (int y = Size.y - 1; y >= 0; y--)
         {
             for (int x = 0; x < Size.x; x++)
@@ -201,7 +202,7 @@ public class MenuList : MonoBehaviour
                     // or are blanked.
                     if (MenuNames.Length > _slot && MenuNames[_slot] != "None")
                     {
-                        if (MenuObject != null && MenuObject.Length > 0)
+                        if (MenuObject != null && MenuObject.Length > _q)
                         {
                             butt[_q].ContentToButton(MenuObject[_q]);
                         }
@@ -230,8 +231,6 @@ public class MenuList : MonoBehaviour
                     {
                         if (!DefaultContent)
                         {
-                            // This writes at q + FirstSlot, so it needs MenuNames to be longer
-                            // than FirstSlot plus the button count.
                             MenuNames[_slot] = string.Empty;
                         }
                         else
@@ -320,16 +319,17 @@ public class MenuList : MonoBehaviour
         }
         else
         {
-            // Fits the grid to the data. For example, 10 entries with FirstSlot 0 and Size.x 4
-            // give Size.y = ceil(10/4) = 3.
-            MenuNames = new string[LastArray.Length - FirstSlot];
-            if (Size.x > MenuNames.Length)
+            // Fits the grid to the data from FirstSlot on. For example, 10 entries with FirstSlot 0
+            // and Size.x 4 give Size.y = ceil(10/4) = 3.
+            MenuNames = new string[LastArray.Length];
+            int _shown = MenuNames.Length - FirstSlot;
+            if (Size.x > _shown)
             {
-                Size.x = MenuNames.Length;
+                Size.x = _shown;
             }
             if (Size.x > 0)
             {
-                Size.y = Mathf.CeilToInt(1f * MenuNames.Length / Size.x);
+                Size.y = Mathf.CeilToInt(1f * _shown / Size.x);
             }
         }
         for (int i = 0; i < MenuNames.Length; i++)

@@ -89,9 +89,9 @@ public class Scroll2D : MonoBehaviour
 
     public Vector3 Clamp(Vector3 _v3)
     {
-        _v3.x = Mathf.Clamp(_v3.x, MinPos.x, MaxPos.x);
-        _v3.y = Mathf.Clamp(_v3.y, MinPos.y, MaxPos.y);
-        _v3.z = Mathf.Clamp(_v3.z, MinPos.z, MaxPos.z);
+        _v3.x = Mathf.Clamp(_v3.x, Mathf.Min(MinPos.x, MaxPos.x), Mathf.Max(MinPos.x, MaxPos.x));
+        _v3.y = Mathf.Clamp(_v3.y, Mathf.Min(MinPos.y, MaxPos.y), Mathf.Max(MinPos.y, MaxPos.y));
+        _v3.z = Mathf.Clamp(_v3.z, Mathf.Min(MinPos.z, MaxPos.z), Mathf.Max(MinPos.z, MaxPos.z));
         return _v3;
     }
 

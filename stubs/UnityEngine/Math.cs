@@ -128,6 +128,8 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
         public static int Max(int a, int b) { return a > b ? a : b; }
+        public static float Max(float a, float b) { return a > b ? a : b; }
+        public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Sin(float f) { return (float)Math.Sin(f); }

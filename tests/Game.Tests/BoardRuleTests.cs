@@ -92,6 +92,12 @@ public class BoardRuleTests
         Assert.Equal(new Vector2Int(-1, 0), Match3.Move);
         Board.Tap(Board.Spawn("GravityUp", 3, 2));
         Assert.Equal(new Vector2Int(0, 1), Match3.Move);
+
+        // A board set to start at once drains from its first tap.
+        Prefabs.Boards[0].GetComponent<Match3>().WaitOnStart = 0;
+        Play.Run("click Board1/ExitButton(Clone)/Exit", "frames 2");
+        Board.Open();
+        Assert.Equal(0, Match3.it.MoveMod);
     }
 
     [Fact]
@@ -171,10 +177,14 @@ public class BoardRuleTests
         mover.AI = eater.AI = "";
         Play.Run("frames 60");
 
-        Block crow = Monster("crow", 1, 3), wood = Board.Spawn("Wood", 4, 1);
+        // A crow leaves an item under a locker alone.
+        Block crow = Monster("crow", 1, 3), locked = Board.Spawn("Wood", 1, 0);
+        Match3.it.JustNext();
         Match3.it.JustNext();
         Match3.it.JustNext();
         Assert.Equal(new Vector2Int(1, 3), crow.Place);
+        Assert.Equal("", locked.fallMode);
+        Block wood = Board.Spawn("Wood", 4, 1);
         Match3.it.JustNext();
         Assert.Equal(new Vector2Int(4, 1), crow.Place);
         Assert.Equal("eat", wood.fallMode);

@@ -30,8 +30,9 @@ public class BoardTests
         foreach (int want in new[] { 1, 2, 3 })
         {
             HeroFX.Energy = 3;
-            HeroFX.GetEXP = 0;
+            HeroFX.GetEXP = Match3.BlockCount = 0;
             Block b = Find((x, n) => want < 3 ? n == want : n >= 3);
+            Assert.Equal(0, Match3.BlockCount);
             int n = size, tasks = Match3.it.GetTaskCount(b.name);
             Assert.Equal(3, HeroFX.Energy);
             Assert.True(b);

@@ -47,7 +47,12 @@ public class MapTests
         Assert.True(Play.Get<Animator>("Map/Mill").enabled);
 
         Assert.NotNull(Play.Find("Icon1/(Text2)(Clone)"));
-        Play.Run("click Icon1", "click HUDCamera/LevelsMenu/Close");
+        // An open menu pauses time, and with it the wheel.
+        Play.Run("click Icon1");
+        turn = Play.Find("Map/Wheel").transform.localEulerAngles.z;
+        Play.Run("frames 5");
+        Assert.Equal(turn, Play.Find("Map/Wheel").transform.localEulerAngles.z);
+        Play.Run("click HUDCamera/LevelsMenu/Close");
         Assert.Equal("a", Game.S["New"]);
         Assert.Null(Play.Find("Icon1/(Text2)(Clone)"));
         Assert.Empty(Engine.Errors);
@@ -108,6 +113,13 @@ public class MapTests
         Play.Run("frames 100", "click Icon2");
         Assert.Equal(new[] { "hudNo", "hudNo" }, Play.Get<MenuList>("HUDCamera/LevelsMenu/List").MenuNames);
         Assert.True(Play.Find("HUDCamera/LevelsMenu/Play/Direction").activeSelf);
+
+        // A list that begins at its second entry shows the rest.
+        ((GameObject)Resources.Load("LevelsMenu")).transform.Find("List").GetComponent<MenuList>().FirstSlot = 1;
+        Play.Run("click HUDCamera/LevelsMenu/Close", "click Icon1", "frames 1");
+        Assert.Equal("hudNoBoss", Content("(Level)#2"));
+        Assert.Null(Play.Find("HUDCamera/LevelsMenu/List/(Level)#3"));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

@@ -95,6 +95,7 @@ public class ProfileTests
         Assert.Equal("", Game.S["Info"]);
         Assert.Equal(1, Game.Award.GetAward("awCloth3"));
         Assert.Equal(new[] { "Shirt", "Coat" }, Data.it.GetContainerData("Body").items);
+        Assert.Equal(0, Data.it.GetContainerCount("Head"));
         Assert.Equal(new[] { "Cape" }, Data.it.hero.custom);
         Assert.True(Play.Find("Main Camera/Hero/Figure/Cape").activeSelf);
         Assert.False(Play.Find("Main Camera/Hero/Figure/Hair").activeSelf);

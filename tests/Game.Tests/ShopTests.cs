@@ -169,6 +169,13 @@ public class ShopTests
         Play.Run("drag HUDCamera/BagMenu/Outfit/(Head) HUDCamera/BagMenu/Items/(BagSlot)#4");
         Assert.Equal("Hat", Items()[3]);
         Assert.False(Play.Find("Main Camera/Hero/Figure/Hat").activeSelf);
+
+        // A full bag that begins at its second entry has no room for what is taken off.
+        Play.Run("drag HUDCamera/BagMenu/Items/(BagSlot)#4 HUDCamera/BagMenu/Outfit/(Head)", "click HUDCamera/BagMenu/Close", "frames 2");
+        ((GameObject)Resources.Load("BagMenu")).transform.Find("Items").GetComponent<MenuList>().FirstSlot = 1;
+        HeroFX.it.data.items = Enumerable.Repeat("Wood", 9).ToArray();
+        Play.Run("click Main Camera/Bag", "frames 2", "drag HUDCamera/BagMenu/Outfit/(Head) HUDCamera/BagMenu/Items/(BagSlot)");
+        Assert.Equal("Hat", Play.Get<Button>("HUDCamera/BagMenu/Outfit/(Head)").MyContent.name);
         Assert.Empty(Engine.Errors);
     }
 }
