@@ -1083,8 +1083,8 @@ public class Block : MonoBehaviour
 			DroppedHere = LastPlace;
 		}
 		Match3.Choosed [x, y] = 0;
-		Game.Last = Instantiate (obj) as GameObject;
-		Game.Last.gameObject.name = obj.name;
+		Game.Last = Instantiate (obj);
+		Game.Last.name = obj.name;
 		Match3.Map [x, y] = Game.Last.GetComponent<Block> ();
 		Match3.Map [x, y].SetPlace (new Vector2Int (x, y));
 		Match3.Map [x, y].Init ();

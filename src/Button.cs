@@ -255,7 +255,7 @@ public class Button : MonoBehaviour {
         if (_isNew) {
             // New content is cloned; the clone keeps the source name because MenuNames stores
             // names and Move2Contents copies them from there.
-            MyContent = Instantiate(go) as GameObject;
+            MyContent = Instantiate(go);
             MyContent.name = go.name;
             if (MASTER.SCALE != 1f) MyContent.transform.localScale = MyContent.transform.localScale * MASTER.SCALE;
         } else {

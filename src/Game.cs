@@ -424,7 +424,7 @@ public class Game : MonoBehaviour
 		}
 			
 			
-		MENU = (GameObject) Instantiate(go);
+		MENU = Instantiate(go);
 		
 		MENU.name = go.name;
 		MENU.transform.parent = HUDCam.it.transform;
@@ -981,7 +981,7 @@ public class Game : MonoBehaviour
 		
 		if(Helper) Destroy(Helper);
 		
-		Helper = (GameObject) Instantiate(go);
+		Helper = Instantiate(go);
 		Helper.name = go.name;
 		
 		var cam = Camera.main;		

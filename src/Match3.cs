@@ -443,8 +443,8 @@ public class Match3 : MonoBehaviour
 
         if (srcLock)
         {
-            Game.Last = Instantiate(srcLock) as GameObject;
-            Game.Last.gameObject.name = srcLock.name;
+            Game.Last = Instantiate(srcLock);
+            Game.Last.name = srcLock.name;
             LockMap[x, y] = Game.Last.GetComponent<Locker>();
             LockMap[x, y].SetPlace(new Vector2Int(x, y));
             LockMap[x, y].Init();
@@ -877,8 +877,8 @@ public class Match3 : MonoBehaviour
             {
                 if (bombTest[px, py] > 0)
                 {
-                    Game.Last = Instantiate(Resources.Load("(ShowBomb)") as GameObject) as GameObject;
-                    Game.Last.gameObject.name = "(ShowBomb)";
+                    Game.Last = Instantiate(Resources.Load("(ShowBomb)") as GameObject);
+                    Game.Last.name = "(ShowBomb)";
                     Game.Last.transform.parent = transform;
                     Game.Last.transform.localPosition = new Vector3(px - _MathOffset.x, py - _MathOffset.y, (px - py) * 0.1f + Random.Range(0f, 0.025f));
                 }
@@ -1146,8 +1146,8 @@ public class Match3 : MonoBehaviour
 			Map[x, y].Faller();
         }
 
-        Game.Last = Instantiate(bl.gameObject) as GameObject;
-        Game.Last.gameObject.name = bl.gameObject.name;
+        Game.Last = Instantiate(bl.gameObject);
+        Game.Last.name = bl.gameObject.name;
 
         Map[x, y] = Game.Last.GetComponent<Block>();
         Map[x, y].SetPlace(new Vector2Int(x, y));

@@ -169,7 +169,7 @@ public class MenuList : MonoBehaviour
                 {
                     _n = 0;
                 }
-                GameObject _d = Instantiate(BlankButton[_n]) as GameObject;
+                GameObject _d = Instantiate(BlankButton[_n]);
                 _d.name = BlankButton[_n].name;
                 _d.transform.parent = trans;
                 _d.transform.localPosition = new Vector3(x - offset.x, y - offset.y, 0);

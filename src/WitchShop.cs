@@ -20,7 +20,7 @@ public Button[] butts;
             GameObject objInst = Lib.OBJ(name);
 
             // Important Create New Object From a Blank
-            butts[b].AlterContent = (GameObject)Instantiate(objInst);
+            butts[b].AlterContent = Instantiate(objInst);
             butts[b].AlterContent.name = objInst.name;
 
             butts[b].AlterContent.transform.parent = butts[b].transform;
