@@ -140,7 +140,7 @@ public class FlyStar : MonoBehaviour
 
 				if (Match3.it.Star1.isComplete == 1
 				 && Match3.it.Star2.isComplete == 1
-				 && Match3.it.Star4.isComplete == 1)
+				 && Match3.it.Star3.isComplete == 1)
 				{
 					Message.it.Run(Lang.T("StarAll"));
 				}

@@ -74,7 +74,7 @@ public class Match3 : MonoBehaviour
     public static Animator Curtains;
     [HideInInspector] public FlyStar Star1;
     [HideInInspector] public FlyStar Star2;
-    [HideInInspector] public FlyStar Star4;
+    [HideInInspector] public FlyStar Star3;
     public float StarMult = 1f;
 
     public ItemClass[] OtherChance;
@@ -190,8 +190,8 @@ public class Match3 : MonoBehaviour
         Game.Last = Instantiate(Resources.Load("(Star4)")) as GameObject;
         Game.Last.transform.parent = transform;
         Game.Last.name = "Star3";
-        Star4 = Game.Last.GetComponent<FlyStar>();
-        Star4.Init();
+        Star3 = Game.Last.GetComponent<FlyStar>();
+        Star3.Init();
 
         Vector3Int _Complete = HeroFX.it.GetStars(QUESTNUM);
         if (_Complete.x > 0)
@@ -204,7 +204,7 @@ public class Match3 : MonoBehaviour
         }
         if (_Complete.z > 0)
         {
-            Star4.CompleteInit();
+            Star3.CompleteInit();
         }
     }
 
@@ -233,17 +233,15 @@ public class Match3 : MonoBehaviour
 
         if (lockMap.Length > 0)
         {
-            for (int nx = 0; nx < Size.y; nx++)
+            for (int ny = 0; ny < Size.y; ny++)
             {
-                if (lockMap.Length <= nx) break;
-                for (int ny = 0; ny < lockMap[nx].Length; ny++)
+                if (lockMap.Length <= ny) break;
+                for (int nx = 0; nx < lockMap[ny].Length; nx++)
                 {
-                    if (ny >= Size.x) break;
+                    if (nx >= Size.x) break;
                     
-                    char LChar = lockMap[nx][ny];
-                    // The indices are swapped on purpose: ny walks the characters, so it is the x
-                    // coordinate, and nx is the row, so it is y.
-                    CreateLocker(LChar, ny, nx);
+                    char LChar = lockMap[ny][nx];
+                    CreateLocker(LChar, nx, ny);
                 }
             }
         }
@@ -325,7 +323,7 @@ public class Match3 : MonoBehaviour
 			}
 		}
 
-        for (int ny = 0; ny < 100; ny++)
+        for (int i = 0; i < 100; i++)
         {
 			if (newTypeBlock)
             {
@@ -677,14 +675,14 @@ public class Match3 : MonoBehaviour
     {
         Star1.TouchWork(_place);
         Star2.TouchWork(_place);
-        Star4.TouchWork(_place);
+        Star3.TouchWork(_place);
     }
 
     public void SelectStars(Vector2Int _place, bool _select)
     {
         Star1.isSelected = false;
         Star2.isSelected = false;
-        Star4.isSelected = false;
+        Star3.isSelected = false;
         if (_select)
         {
             if (Star1.Place == _place)
@@ -695,9 +693,9 @@ public class Match3 : MonoBehaviour
             {
                 Star2.isSelected = true;
             }
-            if (Star4.Place == _place)
+            if (Star3.Place == _place)
             {
-                Star4.isSelected = true;
+                Star3.isSelected = true;
             }
         }
     }
@@ -712,7 +710,7 @@ public class Match3 : MonoBehaviour
         Steps++;
         Star1.StepWork();
         Star2.StepWork();
-        Star4.StepWork();
+        Star3.StepWork();
 
         if (isStep)
         {
@@ -787,10 +785,9 @@ public class Match3 : MonoBehaviour
 
 		// Any Block under this board that is not falling and is not stored in Map is treated as
 		// orphaned and removed through Faller.
-		Component[] blocks = GetComponentsInChildren(typeof(Block));
-		foreach (Component c in blocks)
+		Block[] blocks = GetComponentsInChildren<Block>();
+		foreach (Block b in blocks)
         {
-			Block b = (Block)c;
 			if (b.fallMode == string.Empty)
             {
 				bool _noPointBlock = true;
@@ -1320,8 +1317,7 @@ public class Match3 : MonoBehaviour
                     Tasks[i].obj.transform.localPosition = oldPos;
                     Tasks[i].textObj.transform.parent = Tasks[i].obj.transform;
 
-                    TextMeshPro _tmdD = Tasks[i].textObj.gameObject.GetComponent<TextMeshPro>();
-                    _tmdD.color = new Color(0.2f, 1f, 0f, 1f);
+                    Tasks[i].textObj.color = new Color(0.2f, 1f, 0f, 1f);
 
                     Tasks[i].textObj.text = Lang.T("Complete!");
                     Tasks[i].textObj.transform.localScale = Tasks[i].textObj.transform.localScale * 0.5f;
@@ -1412,7 +1408,7 @@ public class Match3 : MonoBehaviour
         
         if (RealTask > -1)
         {
-            for (int b = -0; b < Blocks.Length; b++)
+            for (int b = 0; b < Blocks.Length; b++)
             {
                 if (Tasks[RealTask].obj.name == Blocks[b].gameObject.name)
                 {
@@ -1472,7 +1468,7 @@ public class Match3 : MonoBehaviour
 
     public void CheckCompleteStars()
     {
-        HeroFX.it.CompleteStars = new Vector3Int(Star1.isComplete, Star2.isComplete, Star4.isComplete);
+        HeroFX.it.CompleteStars = new Vector3Int(Star1.isComplete, Star2.isComplete, Star3.isComplete);
     }
     #endregion
 	

@@ -13,8 +13,7 @@ public class Match3HUDStars : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Each star lights once; the flags stop repeated colour writes. The third icon follows
-        // Match3 Star4, not Star3.
+        // Each star lights once; the flags stop repeated colour writes.
         if (Match3.it.Star1.isComplete==1 && !_star1) {
             Star1.color = new Color(1f, 1f, 1f, 1f);
             _star1 = true;
@@ -23,7 +22,7 @@ public class Match3HUDStars : MonoBehaviour {
             Star2.color = new Color(1f, 1f, 1f, 1f);
             _star2 = true;
         }
-        if (Match3.it.Star4.isComplete == 1 && !_star3) {
+        if (Match3.it.Star3.isComplete == 1 && !_star3) {
             Star3.color = new Color(1f, 1f, 1f, 1f);
             _star3 = true;
         }
