@@ -203,14 +203,14 @@ public class Block : MonoBehaviour
 		// Centres the board on its parent. For Size.x = 7, x offset = 3 + Offset.x, so Place.x 0
 		// maps to -3 - Offset.x.
 		offset = new Vector2 (
-			((float)Match3.it.Size.x * 0.5f - 0.5f) + Match3.it.Offset.x,
-			((float)Match3.it.Size.y * 0.5f - 0.5f) + Match3.it.Offset.y);
-		trans.transform.parent = Match3.it.transform;
+			(Match3.it.Size.x * 0.5f - 0.5f) + Match3.it.Offset.x,
+			(Match3.it.Size.y * 0.5f - 0.5f) + Match3.it.Offset.y);
+		trans.parent = Match3.it.transform;
 		// Spawns ten cells back along the current gravity direction (Match3.Move), so the block
 		// glides into place from off-board.
 		trans.localPosition = new Vector2 (
-			((float)Place.x - offset.x) + (Match3.Move.x * -10),
-			((float)Place.y - offset.y) + (Match3.Move.y * -10));
+			(Place.x - offset.x) + (Match3.Move.x * -10),
+			(Place.y - offset.y) + (Match3.Move.y * -10));
 		startScale = trans.localScale;
 		// Starts at zero scale. FixedUpdate grows it back to startScale while scaleTimer runs
 		// down.
@@ -295,8 +295,8 @@ public class Block : MonoBehaviour
 			TipsText ();
 			// z depends on Place.x - Place.y so tiles overlap in a stable order, and tiles
 			// lower-right draw nearer the camera.
-			Vector3 pos3 = new Vector3 (((float)Place.x - offset.x), ((float)Place.y - offset.y),
-				(((float)Place.x - (float)Place.y) * -0.1f) + 1);
+			Vector3 pos3 = new Vector3 ((Place.x - offset.x), (Place.y - offset.y),
+				((Place.x - Place.y) * -0.1f) + 1);
 			if (DragBlock == this) {
 				trans.position = Vector3.Lerp (trans.position,
 					new Vector3 (Game.MouseWorld.x, Game.MouseWorld.y + 0.2f, -5),
@@ -336,7 +336,7 @@ public class Block : MonoBehaviour
 				if (Match3.it.TaskBoss) {
 					DestVec = Camera.main.transform.position + new Vector3 (4.5f, 0, 1);
 					trans.position = Vector3.MoveTowards (trans.position,
-						new Vector3 (DestVec.x, DestVec.y, DestVec.z), Time.fixedDeltaTime * 20f);
+						DestVec, Time.fixedDeltaTime * 20f);
 					trans.localScale = Vector3.Lerp (trans.localScale, new Vector3 (5, 5, 1), 4 * Time.fixedDeltaTime);
 					// The boss hit lands once, after about 35 of the 60 steps, while the block is
 					// still flying.
@@ -363,8 +363,7 @@ public class Block : MonoBehaviour
 				break;
 			case "hurt":
 			case "loot":
-				Vector3 pos;
-				pos = trans.position;
+				Vector3 pos = trans.position;
 
 				if (!onceFall) {
 					if (HeroFX.body) {
@@ -439,8 +438,7 @@ public class Block : MonoBehaviour
 				if (!onceFall) {
 					onceFall = true;
 					if (parts) {
-						Vector3 new_pos = trans.position;
-						pos = new Vector3 (new_pos.x, trans.position.y, trans.position.z + 1);
+						pos = new Vector3 (trans.position.x, trans.position.y, trans.position.z + 1);
 						Game.it.Parts (parts, PartsMulty, pos, PartsSprayer);
 					}
 					// Parked far off-screen instead of destroyed at once, so it lives until
@@ -453,8 +451,7 @@ public class Block : MonoBehaviour
 					onceFall = true;
 					if (clicked) {
 						if (parts) {
-							Vector3 new_pos = trans.position;
-							pos = new Vector3 (new_pos.x, trans.position.y, trans.position.z + 1);
+							pos = new Vector3 (trans.position.x, trans.position.y, trans.position.z + 1);
 							Game.it.Parts (parts, PartsMulty, pos, PartsSprayer);
 							trans.position = new Vector3 (1000, 1000, 2000);
 						}
@@ -750,9 +747,7 @@ public class Block : MonoBehaviour
 		} else {
 			if (Debug)
 				print ("^^^^^^^^^^^^ Debug: ok3");
-			Vector3 pos;
-			Vector3 new_pos2 = trans.position;
-			pos = new Vector3 (new_pos2.x, trans.position.y, trans.position.z - 1);
+			Vector3 pos = new Vector3 (trans.position.x, trans.position.y, trans.position.z - 1);
 			Game.it.Parts (parts, PartsMulty * 0.2f, pos, PartsSprayer * 0.5f);
 		}
 	}

@@ -83,11 +83,11 @@ public class CameraView : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android)
         { return; }
 
-        bool c = true;
+        bool canShow = true;
         if (Game.state == "fade" || Game.state == "unfade" || Game.state == "load")
-        { c = false; }
+        { canShow = false; }
 
-        if (Game.I["Mouse"] == 1 && c != false)
+        if (Game.I["Mouse"] == 1 && canShow)
         { MouseCursor.transform.position = MousePos; }
         else
         { MouseCursor.transform.localPosition = new Vector3(0, 0, -200f); }

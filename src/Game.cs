@@ -675,7 +675,7 @@ public class Game : MonoBehaviour
 		 
 		_txt = PlayerPrefs.GetString(_id+"S");
 		
-		_i = null; _i = _txt.Split('/');
+		_i = _txt.Split('/');
 		for(int i=0; i<_i.Length-1; i++)
 		{
 			string[] _j = _i[i].Split('*');

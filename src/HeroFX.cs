@@ -570,8 +570,7 @@ public class HeroFX : MonoBehaviour
 	{
 		// Packs the three star flags into one digit from 0 to 7, e.g. (1,0,1) gives 1 + 0 + 4 = 5;
 		// Sign makes any positive count a single bit.
-		int value = Game.Sign(Stars[_num].x) + Game.Sign(Stars[_num].y)*2 + Game.Sign(Stars[_num].z)*4;
-		return value;
+		return Game.Sign(Stars[_num].x) + Game.Sign(Stars[_num].y)*2 + Game.Sign(Stars[_num].z)*4;
 	}
 	//------------------------------
 	public Vector3Int GetShiftStars(string _txt)

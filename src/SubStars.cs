@@ -15,16 +15,16 @@ public class SubStars : MonoBehaviour
         Button _button = GetComponent<Button>();
         // This expects MASTER.LevelNum to cover SlotNum, as the "levels" mode fills it.
         int _levelnum = _button.MASTER.LevelNum[_button.SlotNum];
-        Vector3Int _sss = HeroFX.it.GetStars(_levelnum);
-        if (_sss.x > 0)
+        Vector3Int _stars = HeroFX.it.GetStars(_levelnum);
+        if (_stars.x > 0)
         {
             Star1.color = new Color(1, 1, 1, 1);
         }
-        if (_sss.y > 0)
+        if (_stars.y > 0)
         {
             Star2.color = new Color(1, 1, 1, 1);
         }
-        if (_sss.z > 0)
+        if (_stars.z > 0)
         {
             Star3.color = new Color(1, 1, 1, 1);
         }

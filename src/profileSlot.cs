@@ -48,8 +48,7 @@ public class profileSlot : MonoBehaviour
 
     string LangT(string _txt)
     {
-        string _text = Lang.T(_txt);
-        return _text;
+        return Lang.T(_txt);
     }
 
     void PressIt()
