@@ -49,15 +49,13 @@ public class Direction : MonoBehaviour {
             }
             transform.position = vec;
         }else{
-            Vector3 to = transform.position + new Vector3(0,0,-100f);
-            transform.position = to;
+            transform.position += new Vector3(0,0,-100f);
         }
 
         if(targ && oldTarget!=targ){
             oldTarget = targ;
-            Vector3 v = targ.position;
             // On a target change the camera view is sent to the new target once, not every frame.
-            CameraView.view = new Vector3(v.x, targ.position.y, 0f);
+            CameraView.view = new Vector3(targ.position.x, targ.position.y, 0f);
         }
 	}
 

@@ -45,8 +45,7 @@ public class Lang : MonoBehaviour
     {
         if (Lang.S.ContainsKey(_txt))
         {
-            _txt = Lang.S[_txt];
-            return _txt;
+            return Lang.S[_txt];
         }
         return _txt;
     }

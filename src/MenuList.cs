@@ -260,13 +260,13 @@ public class MenuList : MonoBehaviour
         }
         // Sorting order and layer are set after all buttons and contents exist, so that spawned
         // children are covered too.
-        Component[] cmps = GetComponentsInChildren<SpriteRenderer>();
+        SpriteRenderer[] cmps = GetComponentsInChildren<SpriteRenderer>();
         foreach (SpriteRenderer component in cmps)
         {
             component.sortingOrder = ORDER;
             component.gameObject.layer = LAYER;
         }
-        Component[] cmps2 = GetComponentsInChildren<TMPro.TextMeshPro>();
+        TMPro.TextMeshPro[] cmps2 = GetComponentsInChildren<TMPro.TextMeshPro>();
         foreach (TMPro.TextMeshPro component in cmps2)
         {
             component.sortingOrder = ORDER;
@@ -395,17 +395,17 @@ public class MenuList : MonoBehaviour
             for (int i = 0; i < LastArray.Length; i++)
             {
                 string _v = "none";
-                bool _isoff = false;
+                bool _ison = false;
                 if (Lib.obj.ContainsKey(MenuNames[i]))
                 {
                     if (Game.I[MenuNames[i]] > 0)
                     {
                         _w++;
-                        _isoff = true;
+                        _ison = true;
                     }
                     _v = string.Empty + Game.I[MenuNames[i]];
                 }
-                if (!_isoff && HideByVars)
+                if (!_ison && HideByVars)
                 {
                     LastArray[i] = string.Empty;
                     LastNames[i] = string.Empty;

@@ -116,9 +116,7 @@ public class NPC : MonoBehaviour
 			_div = string.Empty;
 			
 			// e.g. a channel of 1.0 becomes 255, which ColorHEX writes as two symbols.
-			string _clrTxt = Game.it.ColorHEX(color[i].color.r) + "*" + Game.it.ColorHEX(color[i].color.g) + "*" + Game.it.ColorHEX(color[i].color.b) + "*" + _div;
-			
-			_txt += _clrTxt;	
+			_txt += Game.it.ColorHEX(color[i].color.r) + "*" + Game.it.ColorHEX(color[i].color.g) + "*" + Game.it.ColorHEX(color[i].color.b) + "*" + _div;
 		}
 		
 
