@@ -227,32 +227,32 @@ public class Key : MonoBehaviour
             // The lookup key is "DEVICE>button"; for example, DEVICE 2 with "joystick button 1"
             // becomes "2>1", which gives "B". Pairs not in the table fall back to "B" plus the
             // number, so DEVICE 3 with button 0 gives "B0".
-            string str = Key.SaveKEY(name);
-            string str1 = string.Concat(DEVICE, ">", str);
-            if (str1 != null)
+            string button = Key.SaveKEY(name);
+            string lookup = string.Concat(DEVICE, ">", button);
+            if (lookup != null)
             {
-                Dictionary<string, int> strs = new Dictionary<string, int>(18);
+                Dictionary<string, int> dictionary = new Dictionary<string, int>(18);
                 // Some pairs deliberately map to an empty label, so no text is shown for those
                 // buttons.
-                strs.Add("1>0", 0);
-                strs.Add("1>1", 0);
-                strs.Add("1>2", 0);
-                strs.Add("1>3", 0);
-                strs.Add("1>4", 1);
-                strs.Add("1>5", 2);
-                strs.Add("1>6", 3);
-                strs.Add("1>7", 4);
-                strs.Add("2>0", 5);
-                strs.Add("2>1", 6);
-                strs.Add("2>2", 7);
-                strs.Add("2>3", 8);
-                strs.Add("2>4", 9);
-                strs.Add("2>5", 10);
-                strs.Add("2>6", 11);
-                strs.Add("2>7", 11);
-                strs.Add("3>4", 12);
-                strs.Add("3>5", 13);
-                if (strs.TryGetValue(str1, out num))
+                dictionary.Add("1>0", 0);
+                dictionary.Add("1>1", 0);
+                dictionary.Add("1>2", 0);
+                dictionary.Add("1>3", 0);
+                dictionary.Add("1>4", 1);
+                dictionary.Add("1>5", 2);
+                dictionary.Add("1>6", 3);
+                dictionary.Add("1>7", 4);
+                dictionary.Add("2>0", 5);
+                dictionary.Add("2>1", 6);
+                dictionary.Add("2>2", 7);
+                dictionary.Add("2>3", 8);
+                dictionary.Add("2>4", 9);
+                dictionary.Add("2>5", 10);
+                dictionary.Add("2>6", 11);
+                dictionary.Add("2>7", 11);
+                dictionary.Add("3>4", 12);
+                dictionary.Add("3>5", 13);
+                if (dictionary.TryGetValue(lookup, out num))
                 {
                     switch (num)
                     {
@@ -315,7 +315,7 @@ public class Key : MonoBehaviour
                     }
                 }
             }
-            return string.Concat("B", str);
+            return string.Concat("B", button);
         }
     }
 

@@ -18,20 +18,20 @@ public class profileSlot : MonoBehaviour
     public void Start()
     {
         string _n = "S" + num;
-        string _nn = string.Empty;
-        string _nn2 = string.Empty;
+        string _name = string.Empty;
+        string _info = string.Empty;
         if (PlayerPrefs.HasKey(_n + "CharName"))
         {
-            _nn = PlayerPrefs.GetString(_n + "CharName");
-            _nn2 = Lang.T("Level") + ": " + PlayerPrefs.GetInt(_n + "HFXRang");
-            _nn2 += "\n" + Lang.T("Gold") + ": " + PlayerPrefs.GetInt(_n + "HFXGold");
+            _name = PlayerPrefs.GetString(_n + "CharName");
+            _info = Lang.T("Level") + ": " + PlayerPrefs.GetInt(_n + "HFXRang");
+            _info += "\n" + Lang.T("Gold") + ": " + PlayerPrefs.GetInt(_n + "HFXGold");
             HaveSave = true;
         }
         else
         {
             // Empty slots are dimmed, and in delete mode they are disabled because there is
             // nothing to delete.
-            _nn = "*" + Lang.T("New") + "*";
+            _name = "*" + Lang.T("New") + "*";
             SpriteRenderer _sr = GetComponent<SpriteRenderer>();
             Vector4 _c = _sr.color;
             _c.w = 0.42f;
@@ -42,8 +42,8 @@ public class profileSlot : MonoBehaviour
                 GetComponent<Button>().ButtonOn(false);
             }
         }
-        transform.Find("Text").GetComponent<TMP_Text>().text = _nn;
-        transform.Find("Text2").GetComponent<TMP_Text>().text = _nn2;
+        transform.Find("Text").GetComponent<TMP_Text>().text = _name;
+        transform.Find("Text2").GetComponent<TMP_Text>().text = _info;
     }
 
     string LangT(string _txt)
